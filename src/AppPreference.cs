@@ -1,0 +1,11 @@
+using Android.Content;
+
+namespace evtezo.android
+{
+    public class AppPreference
+    {
+        public AppPreference(Context context)
+        {
+        }
+    }
+}
