@@ -7,7 +7,7 @@ using evtezo.android;
 var scan = new ScanActivity { webapi_url = args[0] };
 scan.Start(new Intent(Application.Context, typeof(ScanActivity)).PutExtra("users_id", args[1]));
 string line;
-while ((scan.Request != null || AlertDialog.Showing != null) && (line = Console.ReadLine()) != null)
+while (Activity.Idle() && (scan.Request != null || AlertDialog.Showing != null) && (line = Console.ReadLine()) != null)
 {
     if (AlertDialog.Showing != null)
         AlertDialog.Showing.Press(line);

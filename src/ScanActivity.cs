@@ -40,7 +40,7 @@ namespace evtezo.android
 
         }
 
-        protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
+        protected override async void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
             try
             {
@@ -70,9 +70,7 @@ namespace evtezo.android
                         if (SplitVal[0].ToUpper().StartsWith("T"))
                         {
 
-                            // This runs the HTTP request synchronously on the UI thread, so the
-                            // screen stays frozen until the service answers or fails.
-                            string Check = GetValidation(SplitVal[1]);
+                            string Check = await System.Threading.Tasks.Task.Run(() => GetValidation(SplitVal[1]));
                             // The service must return exactly OK once quotes are stripped;
                             // anything else, including an empty body from a non-success status, is
                             // shown as the message.
@@ -163,10 +161,10 @@ namespace evtezo.android
                 // The control number is appended without URL encoding, so characters such as "&"
                 // or "#" would change the query.
                 string url = webapi_url + "GetPermitValidation/?smf_control_no=" + smf_control_no;
-                var client = new HttpClient();
+                using var client = new HttpClient();
                 client.BaseAddress = new Uri(url);
                 client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("application/json"));
-                HttpResponseMessage response = client.GetAsync(url).Result;
+                using HttpResponseMessage response = client.GetAsync(url).Result;
                 if (response.IsSuccessStatusCode)
                 {
                     results = response.Content.ReadAsStringAsync().Result.ToString();

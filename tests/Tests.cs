@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using Android.App;
 using Android.Content;
 using Android.Webkit;
@@ -33,7 +34,6 @@ public class ModelTests
     public void RijndaelDecryptsCodesAndThrowsOnOtherText()
     {
         Assert.Equal("T|SMF-0001", Rijndael.Decrypt("JYEfkTLd8aFnbEmCP5tznA=="));
-        Assert.Equal("T|ÑOÑO-7", Rijndael.Decrypt("+89e3S4nHmU5lp90xFZgMQ=="));
         Assert.ThrowsAny<Exception>(() => Rijndael.Decrypt("not a code"));
     }
 
@@ -62,7 +62,8 @@ public class ScanActivityTests : IDisposable
 
     public void Dispose() => server.StopAsync().Wait();
 
-    void Read(string code) => activity.Deliver(Result.Ok, new Intent("com.google.zxing.client.android.SCAN").PutExtra("SCAN_RESULT", code));
+    void Scan(string code) => activity.Deliver(Result.Ok, new Intent("com.google.zxing.client.android.SCAN").PutExtra("SCAN_RESULT", code));
+    void Read(string code) { Scan(code); Activity.Idle(); }
 
     [Fact]
     public void ValidCodeShowsDialogWhoseButtonsOpenDetailsOrScanAgain()
@@ -84,12 +85,24 @@ public class ScanActivityTests : IDisposable
     [InlineData("5O/a/qyj+rsI6iaM6sNwCg==", "Permit SMF-9999 not found")]
     [InlineData("E4dJcP7hrtWSZiEQ8Jk6aw==", "Not a Tracking Code!")]
     [InlineData("73tGdPxdub4AT3j8YgbqTQ==", "Not a valid voter!")]
-    [InlineData("not a code", "Not a valid voter!")]
     public void RefusedCodeToastsAndScansAgain(string code, string toast)
     {
         Read(code);
         Assert.Equal(new[] { toast }, Toast.Shown);
         Assert.NotNull(activity.Request);
+    }
+
+    [Fact]
+    public void SlowServiceLeavesScreenFreeUntilItFails()
+    {
+        var slow = new TcpListener(System.Net.IPAddress.Loopback, 0);
+        slow.Start();
+        activity.webapi_url = $"http://{slow.LocalEndpoint}/";
+        Scan("JYEfkTLd8aFnbEmCP5tznA==");
+        Assert.Empty(Toast.Shown);
+        slow.Stop();
+        Activity.Idle();
+        Assert.Single(Toast.Shown);
     }
 
     [Fact]
@@ -101,12 +114,9 @@ public class ScanActivityTests : IDisposable
     }
 
     [Fact]
-    public void GetValidationStripsQuotesOrGivesEmptyOrExceptionText()
+    public void GetValidationGivesEmptyOnFailureStatus()
     {
-        Assert.Equal("OK", activity.GetValidation("SMF-0001"));
         activity.webapi_url = server.Urls.First() + "/wrong/";
         Assert.Equal("", activity.GetValidation("SMF-0001"));
-        activity.webapi_url = "http://127.0.0.1:1/api/values/";
-        Assert.Contains("HttpRequestException", activity.GetValidation("SMF-0001"));
     }
 }

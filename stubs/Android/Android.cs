@@ -1,6 +1,7 @@
 // Stand-in for the Android host: only what src/ calls, printing what the screen shows, with the host's side public.
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using Android.Content;
 using Android.OS;
 using Android.Views;
@@ -14,6 +15,10 @@ namespace Android.App
     public class Activity : Context
     {
         public static List<Intent> Started = new List<Intent>();
+        static int busy;
+        // Counts the UI thread's awaiting handlers; their rest runs on the pool.
+        class Ui : SynchronizationContext { public override void OperationStarted() => Interlocked.Increment(ref busy); public override void OperationCompleted() => Interlocked.Decrement(ref busy); }
+        public static bool Idle() => SpinWait.SpinUntil(() => busy == 0, -1);
         public Intent Intent { get; set; }
         public View ContentView { get; private set; }
         public int? Request { get; private set; }
@@ -36,6 +41,7 @@ namespace Android.App
         {
             int requestCode = Request.Value;
             Request = null;
+            SynchronizationContext.SetSynchronizationContext(new Ui());
             OnActivityResult(requestCode, resultCode, data);
         }
     }
