@@ -57,7 +57,7 @@ namespace evtezo.android
 
                         // Decrypted text is expected as a pipe-separated pair: a type marker
                         // first, the control number second.
-                        DecryptVal = Rijndael.Decrypt(scanResult.Contents.ToString());
+                        DecryptVal = Rijndael.Decrypt(scanResult.Contents);
 
                         var SplitVal = DecryptVal.Split('|');
 
@@ -167,14 +167,14 @@ namespace evtezo.android
                 using HttpResponseMessage response = client.GetAsync(url).Result;
                 if (response.IsSuccessStatusCode)
                 {
-                    results = response.Content.ReadAsStringAsync().Result.ToString();
+                    results = response.Content.ReadAsStringAsync().Result;
 
                 }
 
 
                 // The quotes around a JSON string are stripped so that a quoted "OK" compares
                 // equal to OK.
-                return (results).Replace("\"", "");
+                return results.Replace("\"", "");
             }
             catch (Exception ex)
             {
