@@ -32,7 +32,6 @@ namespace evtezo.android
             users_id = this.Intent.GetStringExtra("users_id");
 
             ll = new LinearLayout(this);
-            var linearLayoutParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
             SetContentView(ll);
 
             IntentIntegrator scanIntegrator = new IntentIntegrator(this);
@@ -60,9 +59,6 @@ namespace evtezo.android
                         DecryptVal = Rijndael.Decrypt(scanResult.Contents);
 
                         var SplitVal = DecryptVal.Split('|');
-
-                        Context context = Android.App.Application.Context;
-                        AppPreference _Sharedpreference = new AppPreference(context);
 
                         // Only codes whose first field starts with "T" (any case) are treated as
                         // tracking codes; a code with no "|" throws on SplitVal[1] and lands in
@@ -155,8 +151,6 @@ namespace evtezo.android
             {
 
                 string results = "";
-                Context context = Android.App.Application.Context;
-                AppPreference _Sharedpreference = new AppPreference(context);
 
                 // The control number is appended without URL encoding, so characters such as "&"
                 // or "#" would change the query.

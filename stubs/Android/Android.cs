@@ -97,10 +97,7 @@ namespace Android.Runtime { public class GeneratedEnumAttribute : Attribute { } 
 namespace Android.Views
 {
     public class View { }
-    public class ViewGroup : View
-    {
-        public class LayoutParams { public const int MatchParent = -1, WrapContent = -2; public LayoutParams(int width, int height) { } }
-    }
+    public class ViewGroup : View { }
 }
 
 namespace Android.Widget
